@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class SpinningRotor : MonoBehaviour {
+
+	public float degspeed;
+	private float time;
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void FixedUpdate () {
+		this.time += Time.deltaTime;
+		// Each physics step turns about local z by degspeed plus the rotation's z component.
+		this.transform.Rotate(new Vector3(0,0,this.transform.rotation.z + degspeed));
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace UnityStandardAssets.ImageEffects
+{
+    public enum HDRBloomMode
+    {
+        Auto = 0,
+        On = 1,
+        Off = 2,
+    }
+}

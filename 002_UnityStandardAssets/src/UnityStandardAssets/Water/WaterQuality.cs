@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public enum WaterQuality
+{
+    High = 2,
+    Medium = 1,
+    Low = 0,
+}
+
+namespace UnityStandardAssets.Water
+{
+    public enum WaterQuality
+    {
+        High = 2,
+        Medium = 1,
+        Low = 0,
+    }
+}
