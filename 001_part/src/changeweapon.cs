@@ -90,7 +90,7 @@ public class changeweapon : MonoBehaviour {
 		}
 		// A change needs the gun ready, no spell or reload, living player, running time, and a sub
 		// weapon (-1 means none).
-		if(gnr.gunuseready && mgu.ready && ca.nowhp > 0 && Time.timeScale > 0.001f && !rel.nowreloadf && p.subequip!=-1){
+		if(gnr.gunuseready && mgu.ready && ca.CurrentHp > 0 && Time.timeScale > 0.001f && !rel.nowreloadf && p.subequip!=-1){
 			for(int i=0; i<Input.touchCount; i++){
 				Touch t = Input.GetTouch(i);
 				if(change.GetComponent<GUITexture>().HitTest(t.position) && Input.touches[i].phase == TouchPhase.Ended){

@@ -373,6 +373,7 @@ public class chara : MonoBehaviour {
             damagepos.y = transform.position.y;
             // Horizontal direction away from the hit point, used by KnockBack.
             backvec = transform.position - damagepos;
+            backcount = 0;
 
             if (CurrentHp <= 0) {
                 // The collider is turned off so no further triggers land. HP is clamped to exactly

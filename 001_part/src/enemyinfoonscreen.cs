@@ -18,7 +18,7 @@ public class enemyinfoonscreen : MonoBehaviour {
 			                                             GetComponent<GUIText>().color.b,
 			                                             Mathf.SmoothStep(GetComponent<GUIText>().color.a,1f,0.5f));
 			// Text is refreshed only while locked, so the last name lingers during fade-out.
-			GetComponent<GUIText>().text = "【Lv:"+lcon.charadata[lcon.minindex].lv.ToString() + "】 " + lcon.charadata[lcon.minindex].name;
+			GetComponent<GUIText>().text = "【Lv:"+lcon.charadata[lcon.minindex].Level.ToString() + "】 " + lcon.charadata[lcon.minindex].name;
 		}else{
 			GetComponent<GUIText>().color = new Color(GetComponent<GUIText>().color.r,
 			                                             GetComponent<GUIText>().color.g,

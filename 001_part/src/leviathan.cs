@@ -89,7 +89,7 @@ public class leviathan : EnemyBase
     /// </summary>
     private void StopChase()
     {
-        if ((this.noticef && (this.target == null || this.targ.nowhp == 0)) || this.preatt != this.ca.attribute)
+        if ((this.noticef && (this.target == null || this.targ.CurrentHp == 0)) || this.preatt != this.ca.attribute)
         {
             this.target = null;
             this.targ = null;
@@ -110,7 +110,7 @@ public class leviathan : EnemyBase
     /// </summary>
     private int Dead()
     {
-        if (this.ca.nowhp <= 0)
+        if (this.ca.CurrentHp <= 0)
         {
             this.am.SetBool("die", true);
             this.nav.Stop(true);
@@ -243,6 +243,8 @@ public class leviathan : EnemyBase
         {
             return;
         }
+        this.NoticeEnemy();
+        this.StopChase();
         if (this.Dead() == 1)
         {
             return;

@@ -47,7 +47,7 @@ public class magicuse : MonoBehaviour {
 		}
 		// Casting needs a living player, running time, no spell or reload in progress, a ready gun
 		// and enough mp.
-		if(ca.nowhp > 0 && Time.timeScale > 0 && ready && !rl.nowreloadf && gnr.gunuseready && md.data[pl.shortcutmagic[pl.choisemagic]].consumemp <= pl.nowmp){
+		if(ca.CurrentHp > 0 && Time.timeScale > 0 && ready && !rl.nowreloadf && gnr.gunuseready && md.data[pl.shortcutmagic[pl.choisemagic]].consumemp <= pl.nowmp){
 			for(int i=0; i<Input.touchCount; i++){
 				Touch t = Input.GetTouch(i);
 				// Triggers on touch Began, and ready turns false, so one press casts once.

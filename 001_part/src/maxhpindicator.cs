@@ -8,11 +8,11 @@ public class maxhpindicator : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		play = GameObject.Find("Player").GetComponent<chara>();
-		GetComponent<GUIText>().text = "/" + play.maxhp.ToString();
+		GetComponent<GUIText>().text = "/" + play.MaxHp.ToString();
 	}
 	
 	// Update is called once per frame
 	void Update () {
-		GetComponent<GUIText>().text = "/" + play.maxhp.ToString();
+		GetComponent<GUIText>().text = "/" + play.MaxHp.ToString();
 	}
 }

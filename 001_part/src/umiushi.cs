@@ -69,7 +69,7 @@ public class umiushi : EnemyBase
 
     private void StopChase()
     {
-        if (this.noticef && (this.target == null || this.targ.nowhp == 0))
+        if (this.noticef && (this.target == null || this.targ.CurrentHp == 0))
         {
             this.target = null;
             this.targ = null;
@@ -86,7 +86,7 @@ public class umiushi : EnemyBase
     /// </summary>
     private int Dead()
     {
-        if (this.ca.nowhp <= 0)
+        if (this.ca.CurrentHp <= 0)
         {
             this.am.SetBool("die", true);
             this.nav.Stop(true);
