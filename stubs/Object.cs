@@ -232,7 +232,9 @@ namespace UnityEngine {
 		}
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 		public Coroutine StartCoroutine(string methodName, object value) {
-			return StartCoroutine((IEnumerator)Call(methodName, value));
+			// The engine only reports a name that no method has.
+			var routine = Call(methodName, value) as IEnumerator;
+			return routine == null ? null : StartCoroutine(routine);
 		}
 	}
 

@@ -26,7 +26,7 @@ static class Scene {
 
 	/// <summary>A chara root as the enemies and the Player carry it.</summary>
 	public static chara Chara(string name, int attribute, Vector3 pos, params Type[] more) {
-		var go = Obj(name, typeof(CharacterController), typeof(CharacterMotorZ), typeof(ImpactReceiver), typeof(Animator), typeof(NavMeshAgent), typeof(CapsuleCollider));
+		var go = Obj(name, typeof(CharacterController), typeof(CharacterMotorZ), typeof(ImpactReceiver), typeof(Animator), typeof(NavMeshAgent));
 		go.transform.position = pos;
 		foreach (Type t in more) go.AddComponent(t);
 		chara c = go.AddComponent<chara>();

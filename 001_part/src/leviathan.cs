@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -203,6 +204,13 @@ public class leviathan : EnemyBase
             return;
         }
         this.am.SetBool("move", false);
+    }
+
+    private IEnumerator SetAttackFalse()
+    {
+        yield return new WaitForSeconds(0.1f);
+        this.am.SetBool("attack", false);
+        yield break;
     }
 
     /// <summary>
