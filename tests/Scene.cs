@@ -70,6 +70,16 @@ static class Scene {
 
 	public static void Frames(int n) { for (int i = 0; i < n; i++) Engine.Frame(); }
 
+	/// <summary>Runs frames until the condition holds after one, at most max seconds; the seconds it took.</summary>
+	public static float Until(Func<bool> condition, float max = 30, float frameTime = 1 / 60f) {
+		float start = Time.time;
+		while (!condition()) {
+			Assert.True(Time.time - start < max, "timed out");
+			Engine.Frame(frameTime);
+		}
+		return Time.time - start;
+	}
+
 	/// <summary>A GUI button of 40 pixels around the screen point (x, y), given as fractions of the screen.</summary>
 	public static GUITexture Button(string name, float x, float y) {
 		var b = Add<GUITexture>(name);

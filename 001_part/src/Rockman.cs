@@ -246,8 +246,8 @@ public class Rockman : EnemyBase
             if (!this.reachf)
             {
                 base.StartCoroutine("waitforturn2");
-                return;
             }
+            return;
         }
         else if (this.reachf && this.summove > 0.001f)
         {
