@@ -68,6 +68,10 @@ static class Scene {
 		return b;
 	}
 
+	public static void Near(Vector3 expected, Vector3 actual, float tolerance = 0.01f) {
+		Assert.True((expected - actual).magnitude < tolerance, expected + " vs " + actual);
+	}
+
 	public static void Frames(int n) { for (int i = 0; i < n; i++) Engine.Frame(); }
 
 	/// <summary>Runs frames until the condition holds after one, at most max seconds; the seconds it took.</summary>
