@@ -25,8 +25,7 @@ namespace UnityEngine {
 			Time.time = 0;
 			Time.frameCount = 0;
 			Time.timeScale = 1;
-			Input.touches = new Touch[0];
-			Input.anyKey = false;
+			Input.Feed(false);
 			Screen.SetResolution(1280, 720, true);
 			Application.loadedLevelName = string.Empty;
 			Camera.current = null;
@@ -60,7 +59,6 @@ namespace UnityEngine {
 					b.transform.position += b.velocity * Time.fixedDeltaTime;
 				}
 				Triggers();
-				Flush();
 			}
 			Time.deltaTime = dt;
 			StartAll();
@@ -69,7 +67,6 @@ namespace UnityEngine {
 				if (co.owner.destroyed || !co.owner.gameObject.live) coroutines.Remove(co);
 				else if (Time.frameCount >= co.resumeFrame && Time.time >= co.resumeAt - 1e-5f && !Step(co)) coroutines.Remove(co);
 			foreach (NavMeshAgent a in Live<NavMeshAgent>()) a.Walk(dt);
-			Flush();
 			Each("LateUpdate");
 			Each("OnGUI");
 			foreach (Camera cam in Live<Camera>()) {
@@ -177,11 +174,11 @@ namespace UnityEngine {
 	}
 
 	public static class Input {
-		/// <summary>The touches of this frame, fed by the example or a test (stand-in only as a field).</summary>
-		public static Touch[] touches = new Touch[0];
-		/// <summary>Whether a key is held this frame, fed by the example or a test.</summary>
-		public static bool anyKey;
+		public static Touch[] touches { get; private set; } = new Touch[0];
+		public static bool anyKey { get; private set; }
 		public static int touchCount { get { return touches.Length; } }
+		/// <summary>Stand-in only: the touches and keys of the frames to come, fed by the example or a test.</summary>
+		public static void Feed(bool keyHeld, params Touch[] touchesNow) { anyKey = keyHeld; touches = touchesNow; }
 		public static Touch GetTouch(int index) { return touches[index]; }
 	}
 

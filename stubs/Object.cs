@@ -75,7 +75,7 @@ namespace UnityEngine {
 			return copy;
 		}
 
-		/// <summary>The object goes at the end of the current loop of the frame.</summary>
+		/// <summary>The object goes at the end of the frame.</summary>
 		public static void Destroy(Object obj) {
 			if (IsNull(obj) || obj.pendingDestroy) return;
 			obj.pendingDestroy = true;

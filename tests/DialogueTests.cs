@@ -16,7 +16,7 @@ public class DialogueTests {
 	}
 
 	static string Body() { return GameObject.Find("msg_sentence(Clone)").GetComponent<GUIText>().text; }
-	static void Key() { Input.anyKey = true; Engine.Frame(); Input.anyKey = false; Engine.Frame(); }
+	static void Key() { Input.Feed(true); Engine.Frame(); Input.Feed(false); Engine.Frame(); }
 
 	[Fact]
 	public void ADialogueSetsNamesAndPortraitsTypesTwoCharactersAFrameWaitsForAKeyAndEndsRunningTimeAgain() {

@@ -99,8 +99,8 @@ static class Scene {
 	}
 
 	public static void Touch(Vector2 point, TouchPhase phase = TouchPhase.Ended) {
-		Input.touches = new[] { new Touch { position = point, phase = phase } };
+		Input.Feed(false, new Touch { position = point, phase = phase });
 		Engine.Frame();
-		Input.touches = new Touch[0];
+		Input.Feed(false);
 	}
 }
