@@ -2,9 +2,6 @@ using UnityEngine;
 using Xunit;
 
 public class Enemy2Tests {
-	static chara Root(Component behaviour) { return behaviour.transform.parent.GetComponent<chara>(); }
-	static Animator Anim(Component behaviour) { return behaviour.transform.parent.GetComponent<Animator>(); }
-
 	static GameObject Shot() {
 		GameObject shot = Scene.Prefab("shot", typeof(SphereCollider), typeof(cannon));
 		shot.GetComponent<SphereCollider>().isTrigger = true;
@@ -18,21 +15,21 @@ public class Enemy2Tests {
 		leviathan e = Scene.Enemy<leviathan>(new Vector3(0, 0, 30), 170, 1);
 		Scene.Frames(2);
 		Assert.Null(e.target);
-		Root(e).damaged(20, Vector3.zero, pl.gameObject);
+		Scene.Root(e).damaged(20, Vector3.zero, pl.gameObject);
 		Scene.Frames(1);
 		Assert.Same(pl.gameObject, e.target);
 		Scene.Frames(1);
 		Assert.Equal(180, e.transform.eulerAngles.y, 1);
-		Assert.Equal(-1, Root(e).GetComponent<CharacterMotorZ>().inputMoveDirection.z, 3);
+		Assert.Equal(-1, Scene.Root(e).GetComponent<CharacterMotorZ>().inputMoveDirection.z, 3);
 		var wall = Scene.Add<SphereCollider>("wall");
 		wall.transform.position = new Vector3(0, 0, 15);
 		wall.radius = 3;
 		Scene.Frames(1);
-		Assert.Equal(Vector3.zero, Root(e).GetComponent<CharacterMotorZ>().inputMoveDirection);
-		Assert.Equal(Vector3.zero, Root(e).GetComponent<NavMeshAgent>().destination);
+		Assert.Equal(Vector3.zero, Scene.Root(e).GetComponent<CharacterMotorZ>().inputMoveDirection);
+		Assert.Equal(Vector3.zero, Scene.Root(e).GetComponent<NavMeshAgent>().destination);
 		Object.Destroy(wall.gameObject);
 		Engine.Run(6);
-		Assert.True(Anim(e).GetBool("attack"));
+		Assert.True(Scene.Anim(e).GetBool("attack"));
 		pl.CurrentHp = 0;
 		Scene.Frames(1);
 		Assert.Null(e.target);
@@ -64,16 +61,16 @@ public class Enemy2Tests {
 		Scene.New();
 		chara pl = Scene.Player(new Vector3(10, 0, 10));
 		umiushi e = Scene.Enemy<umiushi>(Vector3.zero, 0);
-		Root(e).noticerotatespeed = 5;
+		Scene.Root(e).noticerotatespeed = 5;
 		Scene.Frames(1);
-		Root(e).damaged(20, pl.transform.position, pl.gameObject);
+		Scene.Root(e).damaged(20, pl.transform.position, pl.gameObject);
 		Scene.Frames(1);
-		Assert.True(Anim(e).GetBool("obie"));
+		Assert.True(Scene.Anim(e).GetBool("obie"));
 		Scene.Frames(20);
 		Assert.Equal(45, e.transform.eulerAngles.y, 1);
-		Root(e).CurrentHp = 0;
+		Scene.Root(e).CurrentHp = 0;
 		Scene.Frames(1);
-		Assert.True(Anim(e).GetBool("die"));
+		Assert.True(Scene.Anim(e).GetBool("die"));
 	}
 
 	[Fact]
@@ -81,7 +78,7 @@ public class Enemy2Tests {
 		Scene.New();
 		chara pl = Scene.Player(Vector3.zero);
 		hollow h = Scene.Enemy<hollow>(new Vector3(0, 0, 20), 90);
-		chara hc = Root(h);
+		chara hc = Scene.Root(h);
 		hc.Power = 6;
 		var ua = hc.gameObject.AddComponent<hollow_uniqueattack>();
 		ua.shot = Shot();
@@ -96,8 +93,8 @@ public class Enemy2Tests {
 		bool shot = false, close = false;
 		for (int i = 0; i < 3000 && !(shot && close); i++) {
 			Scene.Frames(1);
-			shot |= Anim(h).GetBool("attack1");
-			if (Anim(h).GetBool("attack2") || Anim(h).GetBool("attack0")) {
+			shot |= Scene.Anim(h).GetBool("attack1");
+			if (Scene.Anim(h).GetBool("attack2") || Scene.Anim(h).GetBool("attack0")) {
 				close = true;
 				Assert.True(h.transform.position.sqrMagnitude < 13 * 13);
 			}

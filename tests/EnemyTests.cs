@@ -2,9 +2,6 @@ using UnityEngine;
 using Xunit;
 
 public class EnemyTests {
-	static chara Root(Component behaviour) { return behaviour.transform.parent.GetComponent<chara>(); }
-	static Animator Anim(Component behaviour) { return behaviour.transform.parent.GetComponent<Animator>(); }
-
 	[Fact]
 	public void MeleeEnemyNoticesAnOpponentInItsTriggerChasesItAndAttacksWhenFacingItCloserThan10() {
 		Scene.New();
@@ -12,11 +9,11 @@ public class EnemyTests {
 		MeleeEnemy e = Scene.Enemy<MeleeEnemy>(new Vector3(0, 0, 14), 180, 20);
 		Scene.Frames(2);
 		Assert.Same(pl.gameObject, e.target);
-		Assert.True(Root(e).noticef);
+		Assert.True(Scene.Root(e).noticef);
 		Assert.False(e.GetComponent<SphereCollider>().enabled);
-		Assert.False(Anim(e).GetBool("attack"));
+		Assert.False(Scene.Anim(e).GetBool("attack"));
 		Engine.Run(2);
-		Assert.True(Anim(e).GetBool("attack"));
+		Assert.True(Scene.Anim(e).GetBool("attack"));
 		float z = e.transform.position.z;
 		Assert.InRange(z, 9, 10);
 		Engine.Run(0.5f);
@@ -29,11 +26,11 @@ public class EnemyTests {
 		Scene.Player(Vector3.zero);
 		MeleeEnemy e = Scene.Enemy<MeleeEnemy>(new Vector3(0, 0, 5), 180, 20);
 		Scene.Frames(2);
-		Assert.True(Anim(e).GetBool("attack"));
+		Assert.True(Scene.Anim(e).GetBool("attack"));
 		e.transform.parent.rotation = Quaternion.Euler(0, 90, 0);
-		Root(e).noticerotatespeed = 0;
+		Scene.Root(e).noticerotatespeed = 0;
 		Engine.Run(0.12f);
-		Assert.False(Anim(e).GetBool("attack"));
+		Assert.False(Scene.Anim(e).GetBool("attack"));
 	}
 
 	[Fact]
@@ -62,16 +59,16 @@ public class EnemyTests {
 		chara pl = Scene.Player(Vector3.zero);
 		MeleeEnemy e = Scene.Enemy<MeleeEnemy>(new Vector3(0, 0, 14), 180, 20);
 		Scene.Frames(1);
-		pl.damaged(1000, Vector3.zero, Root(e).gameObject);
+		pl.damaged(1000, Vector3.zero, Scene.Root(e).gameObject);
 		Scene.Frames(1);
 		Assert.Null(e.target);
-		Assert.False(Root(e).noticef);
+		Assert.False(Scene.Root(e).noticef);
 		pl.CurrentHp = 100;
 		Scene.Frames(1);
 		e.GetComponent<SphereCollider>().enabled = true;
 		Scene.Frames(1);
 		Assert.Same(pl.gameObject, e.target);
-		Root(e).attribute = 2;
+		Scene.Root(e).attribute = 2;
 		Scene.Frames(1);
 		Assert.Null(e.target);
 	}
@@ -81,11 +78,11 @@ public class EnemyTests {
 		Scene.New();
 		Scene.Player(Vector3.zero);
 		MeleeEnemy e = Scene.Enemy<MeleeEnemy>(new Vector3(0, 0, 30), 180);
-		chara c = Root(e);
+		chara c = Scene.Root(e);
 		Scene.Frames(1);
 		c.CurrentHp = 0;
 		Scene.Frames(5);
-		Assert.True(Anim(e).GetBool("die"));
+		Assert.True(Scene.Anim(e).GetBool("die"));
 		Assert.Equal(1f, c.transform.localScale.x);
 		c.gameObject.SendMessage("Disappear");
 		Scene.Frames(47);
@@ -100,17 +97,17 @@ public class EnemyTests {
 		Scene.New();
 		Scene.Player(Vector3.zero);
 		MeleeEnemy e = Scene.Enemy<MeleeEnemy>(new Vector3(0, 0, 14), 180, 20);
-		chara c = Root(e);
+		chara c = Scene.Root(e);
 		c.nowparalysis = true;
 		c.GetComponent<CharacterMotorZ>().inputMoveDirection = Vector3.forward;
 		Scene.Frames(3);
 		Assert.Null(e.target);
-		Assert.Equal(0, Anim(e).speed);
+		Assert.Equal(0, Scene.Anim(e).speed);
 		Assert.Equal(Vector3.zero, c.GetComponent<CharacterMotorZ>().inputMoveDirection);
 		c.nowparalysis = false;
 		Scene.Frames(2);
 		Assert.NotNull(e.target);
-		Assert.Equal(1, Anim(e).speed);
+		Assert.Equal(1, Scene.Anim(e).speed);
 	}
 
 	[Fact]
@@ -120,12 +117,12 @@ public class EnemyTests {
 		ChasingEnemy e = Scene.Enemy<ChasingEnemy>(new Vector3(0, 0, 10), 180);
 		Scene.Frames(1);
 		Assert.Null(e.target);
-		Root(e).damaged(20, Vector3.zero, pl.gameObject);
+		Scene.Root(e).damaged(20, Vector3.zero, pl.gameObject);
 		Scene.Frames(1);
 		Assert.Same(pl.gameObject, e.target);
-		Assert.False(Anim(e).GetBool("attack"));
+		Assert.False(Scene.Anim(e).GetBool("attack"));
 		Engine.Run(2);
-		Assert.True(Anim(e).GetBool("attack"));
+		Assert.True(Scene.Anim(e).GetBool("attack"));
 		Assert.InRange(e.transform.position.z, 4, 5);
 		pl.CurrentHp = 0;
 		Scene.Frames(1);
@@ -137,17 +134,17 @@ public class EnemyTests {
 		Scene.New();
 		Scene.Player(Vector3.zero);
 		kaniman e = Scene.Enemy<kaniman>(new Vector3(0, 0, 50), 180, 60);
-		Root(e).GetComponent<NavMeshAgent>().speed = 0;
+		Scene.Root(e).GetComponent<NavMeshAgent>().speed = 0;
 		bool fired = false;
 		for (int i = 0; i < 600 && !fired; i++) {
 			Scene.Frames(1);
-			fired = Anim(e).GetBool("fire");
-			Assert.False(Anim(e).GetBool("attack"));
+			fired = Scene.Anim(e).GetBool("fire");
+			Assert.False(Scene.Anim(e).GetBool("attack"));
 		}
 		Assert.True(fired);
 		e.transform.parent.position = new Vector3(0, 0, 29);
 		Engine.Run(0.2f);
-		Assert.True(Anim(e).GetBool("attack"));
+		Assert.True(Scene.Anim(e).GetBool("attack"));
 	}
 
 	[Fact]

@@ -57,6 +57,10 @@ static class Scene {
 		return mesh.AddComponent<T>();
 	}
 
+	/// <summary>The chara and Animator on the root of an enemy whose behaviour sits on a child.</summary>
+	public static chara Root(Component behaviour) { return behaviour.transform.parent.GetComponent<chara>(); }
+	public static Animator Anim(Component behaviour) { return behaviour.transform.parent.GetComponent<Animator>(); }
+
 	public static GameObject Prefab(string name, params Type[] types) { return Engine.Prefab(name, types); }
 
 	/// <summary>A melee blow: a trigger sphere with a damageball.</summary>

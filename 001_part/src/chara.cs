@@ -371,7 +371,7 @@ public class chara : MonoBehaviour {
             }
 
             damagepos.y = transform.position.y;
-            // Horizontal direction away from the hit point, used by KnockBack.
+            // Horizontal direction away from the hit point; resetting backcount starts KnockBack.
             backvec = transform.position - damagepos;
             backcount = 0;
 

@@ -4,7 +4,7 @@ using UnityEngine;
 /// The message log on "log": the newest message first, the last five kept.
 /// </summary>
 public class log : MonoBehaviour {
-	public int maxline = 5;
+	const int maxline = 5;
 
 	public void Add(string message) {
 		GUIText gt = GetComponent<GUIText>();
