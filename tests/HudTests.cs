@@ -131,6 +131,22 @@ public class HudTests {
 	}
 
 	[Fact]
+	public void NoWeaponChangeWithoutASubWeaponOrDuringAReloadASpellDeathOrPause() {
+		for (int guard = 0; guard < 5; guard++) {
+			Scene.New();
+			player p = Hud();
+			if (guard == 0) p.subequip = -1;
+			if (guard == 1) On<reload>("hand").nowreloadf = true;
+			if (guard == 2) On<magicuse>("hand").ready = false;
+			if (guard == 3) p.GetComponent<chara>().CurrentHp = 0;
+			if (guard == 4) helper.Pause();
+			Scene.Tap(On<GUITexture>("wchange"));
+			Assert.Equal(0, p.nowequip);
+			Assert.False(On<Animator>("hand").GetBool("changeweapon"));
+		}
+	}
+
+	[Fact]
 	public void ATapOnTheMagicButtonCastsTheShortcutSpellWithEnoughMpAndEndShotReadiesItAgain() {
 		Scene.New();
 		player p = Hud();
