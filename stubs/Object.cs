@@ -24,7 +24,6 @@ namespace UnityEngine {
 		public override int GetHashCode() { return base.GetHashCode(); }
 
 		public static Object Instantiate(Object original) {
-			if (original is Component) return ((GameObject)Instantiate(((Component)original).gameObject)).GetComponent(original.GetType());
 			GameObject go = (GameObject)original;
 			return Clone(go, go.transform.position, go.transform.rotation);
 		}
@@ -178,7 +177,6 @@ namespace UnityEngine {
 		public Component GetComponent(Type type) { return owner.GetComponent(type); }
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
 		public Component GetComponent(string type) { return owner.GetComponent(type); }
-		public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
 	}
 
 	public class Behaviour : Component {
