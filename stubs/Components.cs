@@ -177,9 +177,10 @@ namespace UnityEngine {
 		}
 	}
 
-	/// <summary>Walks straight toward its destination at its speed while enabled and not stopped.</summary>
+	/// <summary>Walks straight toward its destination at its speed while enabled and not stopped, turning
+	/// its object about y toward the way it walks at angularSpeed degrees a second.</summary>
 	public class NavMeshAgent : Behaviour {
-		public float speed = 3.5f;
+		public float speed = 3.5f, angularSpeed = 120;
 		bool stopped, hasDestination;
 		public Vector3 destination { get; private set; }
 		public bool SetDestination(Vector3 target) { destination = target; hasDestination = true; return true; }
@@ -187,7 +188,9 @@ namespace UnityEngine {
 		public void Resume() { stopped = false; }
 		internal void Walk(float dt) {
 			if (stopped || !hasDestination) return;
-			Vector3 to = destination - transform.position;
+			Vector3 to = destination - transform.position, flat = new Vector3(to.x, 0, to.z);
+			if (speed > 0 && flat.sqrMagnitude > 1e-6f)
+				transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(flat), angularSpeed * dt);
 			transform.position += to.magnitude <= speed * dt ? to : to.normalized * speed * dt;
 		}
 	}

@@ -7,7 +7,9 @@ namespace UnityEngine {
 		Transform parentTransform;
 		internal readonly List<Transform> children = new List<Transform>();
 		public Vector3 localPosition;
-		public Quaternion localRotation = Quaternion.identity;
+		Quaternion storedRotation = Quaternion.identity;
+		/// <summary>Stored normalised, as the engine keeps every rotation.</summary>
+		public Quaternion localRotation { get { return storedRotation; } set { storedRotation = value.Normalized(); } }
 		public Vector3 localScale = Vector3.one;
 
 		public Transform parent {

@@ -4,6 +4,7 @@ using Xunit;
 public class BossTests {
 	static Rockman Rock() {
 		GameObject body = Scene.Obj("body");
+		body.transform.rotation = Quaternion.Euler(0, 180, 0);
 		Rockman r = Scene.Child(body, "brain", typeof(Rockman)).GetComponent<Rockman>();
 		r.armR = Scene.Child(body, "armR", typeof(SphereCollider), typeof(AudioSource));
 		r.armL = Scene.Child(body, "armL", typeof(SphereCollider), typeof(AudioSource));
@@ -45,14 +46,22 @@ public class BossTests {
 			Scene.Frames(1);
 			Assert.True((action == 1 ? r.shockR : r.shockL).isPlaying);
 			Scene.Frames(10);
-			Assert.Equal(action == 1 ? 320 : 40, body.eulerAngles.y, 2);
+			Assert.Equal(action == 1 ? 140 : 220, body.eulerAngles.y, 2);
 			Engine.Run(1);
 			Scene.Frames(4);
 			Assert.False(arm.GetComponent<SphereCollider>().enabled);
 			Assert.Equal(0, arm.transform.localEulerAngles.x, 2);
 			Scene.Frames(8);
-			Assert.Equal(0, body.eulerAngles.y % 360, 2);
+			Assert.Equal(180, body.eulerAngles.y, 2);
 			Assert.InRange(Scene.Until(() => r.actionready), 0.6f, 0.9f);
+			// Two trap shots after the press: the arms slide 1000 steps out and back to their start.
+			for (int shot = 0; shot < 2; shot++) {
+				r.actionready = false;
+				r.nowaction = 3;
+				Scene.Until(() => r.actionready, 60);
+				Scene.Near(Vector3.zero, r.armR.transform.position, 0.001f);
+				Scene.Near(Vector3.zero, r.armL.transform.position, 0.001f);
+			}
 		}
 	}
 
@@ -69,7 +78,7 @@ public class BossTests {
 		Assert.Equal(new Vector3(0, 5, 0), GameObject.Find("headshot(Clone)").transform.position);
 		Scene.Until(() => r.actionready);
 		Assert.Equal(0, r.armR.transform.position.z, 2);
-		Assert.Equal(0, r.transform.parent.eulerAngles.y, 2);
+		Assert.Equal(180, r.transform.parent.eulerAngles.y, 2);
 	}
 
 	[Fact]
@@ -83,7 +92,7 @@ public class BossTests {
 		Assert.Equal(20, r.armL.transform.localEulerAngles.x, 2);
 		Assert.True(r.shockR.isPlaying && r.shockL.isPlaying);
 		Scene.Frames(10);
-		Assert.Equal(0, r.transform.parent.eulerAngles.y, 2);
+		Assert.Equal(180, r.transform.parent.eulerAngles.y, 2);
 		Engine.Run(1.2f);
 		Assert.Equal(0, r.armL.transform.localEulerAngles.x, 2);
 		Assert.Equal(0, r.armR.transform.localEulerAngles.x, 2);

@@ -132,9 +132,10 @@ public class EnemyTests {
 	[Fact]
 	public void KanimanAttacksCloseWithin30AndFiresWithin60() {
 		Scene.New();
-		Scene.Player(Vector3.zero);
+		chara pl = Scene.Player(Vector3.zero);
 		kaniman e = Scene.Enemy<kaniman>(new Vector3(0, 0, 50), 180, 60);
-		Scene.Root(e).GetComponent<NavMeshAgent>().speed = 0;
+		NavMeshAgent nav = Scene.Root(e).GetComponent<NavMeshAgent>();
+		nav.speed = 0;
 		bool fired = false;
 		for (int i = 0; i < 600 && !fired; i++) {
 			Scene.Frames(1);
@@ -142,9 +143,14 @@ public class EnemyTests {
 			Assert.False(Scene.Anim(e).GetBool("attack"));
 		}
 		Assert.True(fired);
-		e.transform.parent.position = new Vector3(0, 0, 29);
+		// The Player steps aside: the agent turns the crab as it walks, so it fires again from range.
 		Engine.Run(0.2f);
-		Assert.True(Scene.Anim(e).GetBool("attack"));
+		pl.transform.position = new Vector3(40, 0, 50);
+		nav.speed = 1;
+		Scene.Until(() => Scene.Anim(e).GetBool("fire"));
+		Assert.InRange((pl.transform.position - e.transform.position).magnitude, 30, 60);
+		Scene.Until(() => Scene.Anim(e).GetBool("attack"));
+		Assert.InRange((pl.transform.position - e.transform.position).magnitude, 29, 30);
 	}
 
 	[Fact]
