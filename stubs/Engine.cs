@@ -4,8 +4,10 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine {
 	public static class Engine {
@@ -207,7 +209,7 @@ namespace UnityEngine {
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
 
-		/// <summary>Text as TextAsset, images as Texture2D, a .prefab file (lines of "NAME: Component ...", the first the root, the rest its children) as a GameObject. The path ends at a NUL, as in native code.</summary>
+		/// <summary>Text as TextAsset, images as Texture2D, a .prefab file (lines of "NAME: Component ...", the first the root, the rest its children, each followed by its "Component.member = value" lines) as a GameObject. The path ends at a NUL, as in native code.</summary>
 		public static Object Load(string path, Type type) {
 			int nul = path.IndexOf('\0');
 			if (nul >= 0) path = path.Substring(0, nul);
@@ -227,15 +229,29 @@ namespace UnityEngine {
 		}
 
 		static GameObject LoadPrefab(string[] lines, string name) {
-			GameObject root = null;
-			foreach (string line in lines.Where(l => l.Contains(':'))) {
+			GameObject root = null, go = null;
+			foreach (string line in lines) {
+				if (line.Contains('=')) { SetValue(go, line.Split('=')); continue; }
+				if (!line.Contains(':')) continue;
 				string[] parts = line.Split(':');
 				Type[] types = parts[1].Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(FindType).ToArray();
-				GameObject go = Engine.Prefab(root == null ? name : parts[0].Trim(), types);
+				go = Engine.Prefab(root == null ? name : parts[0].Trim(), types);
 				if (root == null) root = go;
 				else go.transform.SetParentLocal(root.transform);
 			}
 			return root;
+		}
+
+		/// <summary>A line "Component.member = value" under an object: an int, float or bool, or a Vector3 or Rect as numbers apart.</summary>
+		static void SetValue(GameObject go, string[] parts) {
+			string[] member = parts[0].Trim().Split('.');
+			Component c = go.GetComponent(member[0]);
+			FieldInfo f = c.GetType().GetField(member[1]);
+			PropertyInfo p = c.GetType().GetProperty(member[1]);
+			Type t = f != null ? f.FieldType : p.PropertyType;
+			float[] v = t == typeof(Vector3) || t == typeof(Rect) ? parts[1].Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(n => float.Parse(n, CultureInfo.InvariantCulture)).ToArray() : null;
+			object value = t == typeof(Vector3) ? new Vector3(v[0], v[1], v[2]) : t == typeof(Rect) ? new Rect(v[0], v[1], v[2], v[3]) : Convert.ChangeType(parts[1].Trim(), t, CultureInfo.InvariantCulture);
+			if (f != null) f.SetValue(c, value); else p.SetValue(c, value);
 		}
 
 		static Type FindType(string name) {

@@ -52,8 +52,6 @@ public class DialogueTests {
 	public void ATapOnSkipEndsTheDialogue() {
 		text t = Talk("[NBob\nfirst line\nsecond line\n");
 		GUITexture skip = GameObject.Find("skip(Clone)").GetComponent<GUITexture>();
-		skip.transform.position = new Vector3(0.9f, 0.9f, 0);
-		skip.pixelInset = new Rect(-20, -20, 40, 40);
 		Scene.Frames(40);
 		Scene.Tap(skip);
 		Scene.Frames(2);

@@ -13,7 +13,6 @@ public class HudTests {
 		Scene.Obj("hand", typeof(Animator), typeof(AudioSource), typeof(reload), typeof(gunready), typeof(magicuse));
 		Scene.Obj("playercamera", typeof(Camera), typeof(dashcamera));
 		Scene.Obj("handcamera", typeof(asight), typeof(lockon));
-		Scene.Obj("sight").transform.position = new Vector3(0, 1, 1);
 		Scene.Button("aim", 0.9f, 0.5f);
 		Scene.Button("wchange", 0.9f, 0.2f);
 		Scene.Button("magicbutton", 0.9f, 0.8f);
@@ -23,6 +22,7 @@ public class HudTests {
 		GameObject gun = Scene.Child(wrist, "gun", typeof(changeweapon));
 		Scene.Child(gun, "mz", typeof(mazzleflash)).GetComponent<mazzleflash>().nowmag = 7;
 		Scene.Child(gun, "magmodel");
+		Scene.Child(gun, "sight").transform.position = new Vector3(0, 1, 1);
 		player p = Scene.Player(Vector3.zero, true).GetComponent<player>();
 		p.GetComponent<chara>().forcity = false;
 		p.weapon.Add(new miscowndata { dataindex = 0 });
@@ -128,6 +128,12 @@ public class HudTests {
 		Assert.Same(gun.FindChild("magmodel").gameObject, On<reload>("hand").magmodel);
 		Assert.True(g.gunuseready);
 		Assert.Same(g.adc, On<AudioSource>("hand").clip);
+		// The new gun brings its own sight: aiming zooms again and takes the hand camera to it.
+		On<asight>("handcamera").targetfov = 20;
+		Scene.Tap(On<GUITexture>("aim"), TouchPhase.Began);
+		Scene.Frames(30);
+		Assert.Equal(40, On<Camera>("playercamera").fieldOfView, 1);
+		Scene.Near(gun.FindChild("sight").position, On<Transform>("handcamera").position);
 	}
 
 	[Fact]
@@ -185,9 +191,20 @@ public class HudTests {
 		Assert.Equal("91", now.text);
 		Assert.Equal("7", On<GUIText>("nowmag").text);
 		Assert.Equal("/40", On<GUIText>("ownedmag").text);
-		GameObject.Find("mz").GetComponent<mazzleflash>().magtype = 2;
-		Scene.Frames(1);
-		Assert.Equal("/12", On<GUIText>("ownedmag").text);
+		// A change to a gun whose prefab gives its muzzle magazine type 2 shows that type's reserve.
+		string shipped = Resources.folder;
+		Resources.folder = System.IO.Directory.CreateTempSubdirectory().FullName;
+		try {
+			System.IO.Directory.CreateDirectory(Resources.folder + "/weapon");
+			System.IO.File.WriteAllText(Resources.folder + "/weapon/gun.prefab", "gun: changeweapon\nmz: mazzleflash\nmazzleflash.magtype = 2\nmagmodel:\n");
+			Scene.Tap(On<GUITexture>("wchange"));
+			Scene.Frames(1);
+			GameObject.Find("hand").SendMessage("InstReady");
+			Scene.Frames(1);
+			GameObject.Find("hand").SendMessage("UseReady");
+			Scene.Frames(1);
+			Assert.Equal("/12", On<GUIText>("ownedmag").text);
+		} finally { Resources.folder = shipped; }
 	}
 
 	[Fact]
