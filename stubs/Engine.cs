@@ -269,11 +269,13 @@ namespace UnityEngine {
 	}
 
 	/// <summary>Reads a file:// or jar:file://PATH!/assets/NAME address as the file PATH/assets/NAME.</summary>
-	public class WWW {
+	public class WWW : IDisposable {
 		public string text { get; private set; }
 		public WWW(string url) {
 			string file = url.Replace("jar:file://", string.Empty).Replace("file://", string.Empty).Replace("!/assets/", "/assets/");
 			text = File.Exists(file) ? File.ReadAllText(file) : string.Empty;
 		}
+		/// <summary>The file is read whole at once, so nothing is held.</summary>
+		public void Dispose() { }
 	}
 }

@@ -270,6 +270,7 @@ public class text : MonoBehaviour {
 		WWW www = new WWW(path);
 		yield return www;
 		System.IO.TextReader txtReader = new StringReader(www.text);
+		www.Dispose();
 		
 		while((txtBuffer = txtReader.ReadLine()) != null) {
 			sent += txtBuffer + '^';
