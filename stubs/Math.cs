@@ -192,6 +192,11 @@ namespace UnityEngine {
 			t = -2f * t * t * t + 3f * t * t;
 			return to * t + from * (1f - t);
 		}
+		/// <summary>The shortest turn from current to target, in -180..180 degrees.</summary>
+		public static float DeltaAngle(float current, float target) {
+			float d = Repeat360(target - current);
+			return d > 180f ? d - 360f : d;
+		}
 		internal static float Repeat360(float a) {
 			a %= 360f;
 			if (a < 0) a += 360f;

@@ -182,6 +182,9 @@ public class CombatTests {
 		Steps();
 		Engine.Run(1.2f, 0.02f);
 		Assert.Equal(0, Steps());
+		pl.GetComponent<CharacterMotorZ>().inputMoveDirection = Vector3.forward * 0.05f;
+		Engine.Run(1.2f, 0.02f);
+		Assert.Equal(0, Steps());
 		pl.gameObject.SendMessage("Footstep");
 		Assert.Equal(1, Steps());
 	}

@@ -2,6 +2,27 @@ using UnityEngine;
 using Xunit;
 
 public class EnemyTests {
+	static GameObject Target(Component e) { return (GameObject)e.GetType().GetField("target").GetValue(e); }
+
+	[Fact]
+	public void AnEnemyThatSwitchesToANewAttackerDropsTheChaseWhenThatOneDies() {
+		foreach (System.Type t in new[] { typeof(MeleeEnemy), typeof(ChasingEnemy), typeof(leviathan), typeof(hollow) }) {
+			Scene.New();
+			chara pl = Scene.Player(Vector3.zero);
+			chara other = Scene.Chara("other", 0, new Vector3(30, 0, 0));
+			Component e = Scene.Enemy(t, new Vector3(0, 0, 30), 180, 1);
+			chara c = Scene.Root(e);
+			Scene.Frames(1);
+			c.damaged(0, c.transform.position, pl.gameObject);
+			Scene.Frames(1);
+			Assert.Same(pl.gameObject, Target(e));
+			Scene.Until(() => { c.damaged(0, c.transform.position, other.gameObject); return Target(e) == other.gameObject; });
+			other.CurrentHp = 0;
+			Scene.Frames(1);
+			Assert.Null(Target(e));
+		}
+	}
+
 	[Fact]
 	public void MeleeEnemyNoticesAnOpponentInItsTriggerChasesItAndAttacksWhenFacingItCloserThan10() {
 		Scene.New();
@@ -58,15 +79,14 @@ public class EnemyTests {
 		Scene.New();
 		chara pl = Scene.Player(Vector3.zero);
 		MeleeEnemy e = Scene.Enemy<MeleeEnemy>(new Vector3(0, 0, 14), 180, 20);
-		Scene.Frames(1);
+		Scene.Frames(2);
+		Assert.Same(pl.gameObject, e.target);
 		pl.damaged(1000, Vector3.zero, Scene.Root(e).gameObject);
 		Scene.Frames(1);
 		Assert.Null(e.target);
 		Assert.False(Scene.Root(e).noticef);
 		pl.CurrentHp = 100;
-		Scene.Frames(1);
-		e.GetComponent<SphereCollider>().enabled = true;
-		Scene.Frames(1);
+		Scene.Frames(2);
 		Assert.Same(pl.gameObject, e.target);
 		Scene.Root(e).attribute = 2;
 		Scene.Frames(1);

@@ -49,12 +49,12 @@ public class MenuTests {
 		scroll_vert sv = List("FORITEMLIST");
 		Assert.Equal(new[] { "宝石　　　　　　　　", "铁矿　　　　　　　　" }, sv.name);
 		Assert.Equal(0.4f, Alpha("item_trush"), 3);
+		Row(1);
+		Assert.Equal("坚硬\n的矿石", Text("item_exp"));
+		Assert.Equal(0.5f, Alpha("item_trush"), 3);
 		Press("item_sort");
 		Assert.Equal(0, p.item[0].dataindex);
 		Assert.StartsWith("铁矿", sv.name[0]);
-		Row(0);
-		Assert.Equal("坚硬\n的矿石", Text("item_exp"));
-		Assert.Equal(0.5f, Alpha("item_trush"), 3);
 		Press("item_trush");
 		Assert.Single(p.item);
 		Assert.Equal(new[] { "宝石　　　　　　　　" }, sv.name);

@@ -45,7 +45,9 @@ static class Scene {
 	public static log Log() { return Obj("log", typeof(GUIText), typeof(log)).GetComponent<log>(); }
 
 	/// <summary>An enemy root with its behaviour on the child "Mesh", and a notice trigger of the given radius.</summary>
-	public static T Enemy<T>(Vector3 pos, float yaw, float notice = 0) where T : Component {
+	public static T Enemy<T>(Vector3 pos, float yaw, float notice = 0) where T : Component { return (T)Enemy(typeof(T), pos, yaw, notice); }
+
+	public static Component Enemy(Type type, Vector3 pos, float yaw, float notice = 0) {
 		chara c = Chara("enemy", 1, pos);
 		c.transform.rotation = Quaternion.Euler(0, yaw, 0);
 		GameObject mesh = Child(c.gameObject, "Mesh");
@@ -54,7 +56,7 @@ static class Scene {
 			sc.isTrigger = true;
 			sc.radius = notice;
 		}
-		return mesh.AddComponent<T>();
+		return mesh.AddComponent(type);
 	}
 
 	/// <summary>The chara and Animator on the root of an enemy whose behaviour sits on a child.</summary>

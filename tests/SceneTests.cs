@@ -34,7 +34,10 @@ public class SceneTests {
 		Engine.Run(1);
 		Assert.Equal(new Vector3(5, 1, 6), trap.transform.position);
 		Assert.True(trap.apeffect.isPlaying);
-		Engine.Run(3);
+		Engine.Run(1.6f);
+		Assert.Equal(5, trap.rock.transform.position.x, 3);
+		Assert.Equal(6, trap.rock.transform.position.z, 3);
+		Engine.Run(1.4f);
 		Assert.False(trap.apeffect.isPlaying);
 		Assert.Equal(2, trap.rock.transform.position.y, 1);
 		Engine.Run(2);
@@ -49,7 +52,7 @@ public class SceneTests {
 		var r = Scene.Add<SpinningRotor>("rotor");
 		r.degspeed = 3;
 		Engine.Run(0.1f, 0.02f);
-		Assert.InRange(r.transform.localEulerAngles.z, 15.1f, 15.4f);
+		Assert.Equal(15, r.transform.localEulerAngles.z, 2);
 		Assert.Equal(0, r.transform.localEulerAngles.x, 3);
 	}
 

@@ -38,11 +38,11 @@ public class ChasingEnemy : EnemyBase {
     }
 
     /// <summary>
-    /// In sight when the yaw toward the target is within 4 raw euler degrees of the current yaw.
+    /// In sight when the yaw toward the target is within 4 degrees of the current yaw, either way round.
     /// </summary>
     bool KeepSight() {
         Quaternion quat = Quaternion.LookRotation(target.transform.position - transform.position);
-        return (quat.eulerAngles.y - transform.rotation.eulerAngles.y < 4 && quat.eulerAngles.y - transform.rotation.eulerAngles.y > -4);
+        return (Mathf.DeltaAngle(transform.rotation.eulerAngles.y, quat.eulerAngles.y) < 4 && Mathf.DeltaAngle(transform.rotation.eulerAngles.y, quat.eulerAngles.y) > -4);
     }
 
     void NoticeEnemy() {
@@ -72,6 +72,7 @@ public class ChasingEnemy : EnemyBase {
                 // While hit signals keep arriving, each LateUpdate has a 30% chance to switch.
                 if (Random.Range(0f, 1f) < 0.3f) {
                     target = ca.target_chara;
+                    targ = target.GetComponent<chara>();
                     noticef = true;
                 }
             }

@@ -114,7 +114,7 @@ public class MeleeEnemy : EnemyBase {
 	bool KeepSight()
 	{
 		float X = Quaternion.LookRotation(target.transform.position - transform.position).eulerAngles.y;
-		if((X - transform.rotation.eulerAngles.y < 4 && X - transform.rotation.eulerAngles.y > -4))
+		if((Mathf.DeltaAngle(transform.rotation.eulerAngles.y, X) < 4 && Mathf.DeltaAngle(transform.rotation.eulerAngles.y, X) > -4))
 		{
 			return true;
 		}
@@ -147,7 +147,7 @@ public class MeleeEnemy : EnemyBase {
 			// target_chara.
 			if(Random.Range(0.0f,1.0f) < 0.3f)
 			{
-				targ = target.GetComponent<chara>();
+				targ = ca.target_chara.GetComponent<chara>();
 				target = ca.target_chara;
 				noticef = true;
 			}
@@ -168,6 +168,11 @@ public class MeleeEnemy : EnemyBase {
 			ca.noticef = false;
 			preatt = ca.attribute;
 			cmo.inputMoveDirection = Vector3.zero;
+			// The notice trigger is switched back on, so the next opponent can be noticed.
+			if(sc != null)
+			{
+				sc.enabled = true;
+			}
 		}
 	}
 	

@@ -13,7 +13,7 @@ public class SpinningRotor : MonoBehaviour {
 	// Update is called once per frame
 	void FixedUpdate () {
 		this.time += Time.deltaTime;
-		// Each physics step turns about local z by degspeed plus the rotation's z component.
-		this.transform.Rotate(new Vector3(0,0,this.transform.rotation.z + degspeed));
+		// Each physics step turns about local z by degspeed.
+		this.transform.Rotate(new Vector3(0,0,degspeed));
 	}
 }

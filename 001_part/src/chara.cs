@@ -171,8 +171,8 @@ public class chara : MonoBehaviour {
         transform.rotation = Quaternion.RotateTowards(transform.rotation, targetrota, noticerotatespeed);
 
 
-        if (targetrota.eulerAngles.y - transform.rotation.eulerAngles.y < 1) {
-            if (targetrota.eulerAngles.y - transform.rotation.eulerAngles.y > -1) {
+        if (Mathf.DeltaAngle(transform.rotation.eulerAngles.y, targetrota.eulerAngles.y) < 1) {
+            if (Mathf.DeltaAngle(transform.rotation.eulerAngles.y, targetrota.eulerAngles.y) > -1) {
                 doubtf = false;
             }
         }
@@ -633,9 +633,8 @@ public class chara : MonoBehaviour {
                 if (twice % 2 == 0) {
                     prepos.y = 0;
 
-                    // Compares the squared horizontal distance from the world origin between
-                    // checks; ±0.05 is the threshold on that difference.
-                    float angoal = prepos.sqrMagnitude - (transform.position.x * transform.position.x + transform.position.z * transform.position.z);
+                    // Compares the horizontal distance moved since the last check with 0.05.
+                    float angoal = (prepos - new Vector3(transform.position.x, 0, transform.position.z)).magnitude;
 
                     //0.05f以上の移動があったなら動いたと判定する。
                     if (angoal > 0.05f || angoal < -0.05f) {
@@ -681,7 +680,7 @@ public class chara : MonoBehaviour {
             if (twice % 2 == 0) {
                 prepos.y = 0;
 
-                float angoal = prepos.sqrMagnitude - (transform.position.x * transform.position.x + transform.position.z * transform.position.z);
+                float angoal = (prepos - new Vector3(transform.position.x, 0, transform.position.z)).magnitude;
 
                 //0.05f以上の移動があったなら動いたと判定する。
                 if (angoal > 0.05f || angoal < -0.05f) {

@@ -47,7 +47,7 @@ public class hollow : EnemyBase {
 	bool KeepSight()
 	{
 		float X = Quaternion.LookRotation(pretarget - transform.position).eulerAngles.y;
-		if((X - transform.rotation.eulerAngles.y < 4 && X - transform.rotation.eulerAngles.y > -4))
+		if((Mathf.DeltaAngle(transform.rotation.eulerAngles.y, X) < 4 && Mathf.DeltaAngle(transform.rotation.eulerAngles.y, X) > -4))
 		{
 			return true;
 		}
@@ -71,6 +71,7 @@ public class hollow : EnemyBase {
 			if(Random.Range(0.0f,1.0f) < 0.3f)
 			{
 				target = ca.target_chara;
+				targ = target.GetComponent<chara>();
 				noticef = true;
 			}
 		}

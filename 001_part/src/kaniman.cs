@@ -93,7 +93,7 @@ public class kaniman : EnemyBase {
 	bool KeepSight()
 	{
 		float X = Quaternion.LookRotation(target.transform.position - transform.position).eulerAngles.y;
-		if((X - transform.rotation.eulerAngles.y < 4 && X - transform.rotation.eulerAngles.y > -4))
+		if((Mathf.DeltaAngle(transform.rotation.eulerAngles.y, X) < 4 && Mathf.DeltaAngle(transform.rotation.eulerAngles.y, X) > -4))
 		{
 			return true;
 		}
@@ -127,6 +127,7 @@ public class kaniman : EnemyBase {
 			if(Random.Range(0.0f,1.0f) < 0.3f)
 			{
 				target = ca.target_chara;
+				targ = target.GetComponent<chara>();
 				noticef = true;
 			}
 		}
@@ -146,6 +147,11 @@ public class kaniman : EnemyBase {
 			ca.noticef = false;
 			preatt = ca.attribute;
 			cmo.inputMoveDirection = Vector3.zero;
+			// The notice trigger is switched back on, so the next opponent can be noticed.
+			if(sc != null)
+			{
+				sc.enabled = true;
+			}
 		}
 	}
 	

@@ -47,7 +47,7 @@ public class leviathan : EnemyBase
     private bool KeepSight()
     {
         float num = Quaternion.LookRotation(this.target.transform.position - base.transform.position).eulerAngles.y;
-        return num - base.transform.rotation.eulerAngles.y < 4f && num - base.transform.rotation.eulerAngles.y > -4f;
+        return Mathf.DeltaAngle(base.transform.rotation.eulerAngles.y, num) < 4f && Mathf.DeltaAngle(base.transform.rotation.eulerAngles.y, num) > -4f;
     }
 
     /// <summary>
@@ -78,7 +78,7 @@ public class leviathan : EnemyBase
         }
         else if (this.ca.target_chara != null && UnityEngine.Random.Range(0f, 1f) < 0.3f)
         {
-            this.targ = this.target.GetComponent<chara>();
+            this.targ = this.ca.target_chara.GetComponent<chara>();
             this.target = this.ca.target_chara;
             this.noticef = true;
         }

@@ -971,9 +971,9 @@ public class scroll_vert : MonoBehaviour {
 			SwitchForgeTarget();
 		}
 		if (FORWEAPONSALE) {
-			// Sale mode greys the sell button only while the main weapon is chosen. The purchase
-			// check below also blocks the sub weapon.
-			if (nowchoise != pl.nowequip) {
+			// Sale mode lights the sell button only while a weapon in neither slot is chosen, as
+			// the sale below requires.
+			if (nowchoise != -1 && nowchoise != pl.nowequip && nowchoise != pl.subequip) {
 				saleb.GetComponent<GUITexture>().color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
 			}
 			else {
@@ -1101,9 +1101,11 @@ public class scroll_vert : MonoBehaviour {
 				if (FORITEMLIST && !FORITEMSELL && sortb.GetComponent<GUITexture>().HitTest(touch.position)) {
 					if (touch.phase == TouchPhase.Ended) {
 						GetComponent<AudioSource>().Play();
-						// Sorting reorders pl.item in place, so name has to be rebuilt at once to
-						// keep rows matched to items.
+						// Sorting reorders pl.item in place, so the selection follows its item and
+						// name has to be rebuilt at once to keep rows matched to items.
+						miscowndata chosen = nowchoise != -1 ? pl.item[nowchoise] : null;
 						pl.item.Sort();
+						nowchoise = pl.item.IndexOf(chosen);
 						formnameforil();
 					}
 				}
@@ -1523,9 +1525,7 @@ public class scroll_vert : MonoBehaviour {
 							if ((FORQUESTHUNT && pl.huntsubdoneindex.IndexOf(i) != -1)
 								|| (FORQUESTDEF && pl.defsubdoneindex.IndexOf(i) != -1)
 								|| (FORQUESTCOLL && pl.collsubdoneindex.IndexOf(i) != -1)) {
-								// The done mark is spaced by haba, while rows are spaced by
-								// haba+3, so on long lists it drifts away from its row.
-								GUI.DrawTexture(new Rect(helper.GetRightPosX(10), helper.GetRightPosY(haba)*i+helper.GetRightPosY(8), helper.GetRightPosX(40), helper.GetRightPosY(50)), checkedqst);
+								GUI.DrawTexture(new Rect(helper.GetRightPosX(10), helper.GetRightPosY(haba+3)*i+helper.GetRightPosY(8), helper.GetRightPosX(40), helper.GetRightPosY(50)), checkedqst);
 							}
 						}
 						
@@ -1541,7 +1541,7 @@ public class scroll_vert : MonoBehaviour {
 							if ((FORQUESTHUNT && pl.huntsubdoneindex.IndexOf(i) != -1)
 								|| (FORQUESTDEF && pl.defsubdoneindex.IndexOf(i) != -1)
 								|| (FORQUESTCOLL && pl.collsubdoneindex.IndexOf(i) != -1)) {
-								GUI.DrawTexture(new Rect(helper.GetRightPosX(10), helper.GetRightPosY(haba)*i+helper.GetRightPosY(8), helper.GetRightPosX(40), helper.GetRightPosY(50)), checkedqst2);
+								GUI.DrawTexture(new Rect(helper.GetRightPosX(10), helper.GetRightPosY(haba+3)*i+helper.GetRightPosY(8), helper.GetRightPosX(40), helper.GetRightPosY(50)), checkedqst2);
 							}
 						}
 						

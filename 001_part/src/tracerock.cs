@@ -49,16 +49,16 @@ public class tracerock : MonoBehaviour
             this.apeffect.Stop();
             Vector3 position2 = this.rock.transform.position;
             position2.y = this.upposY;
-            // A Slerp of 0.1 per frame closes 10% of the remaining gap each frame, so the speed
+            // A Lerp of 0.1 per frame closes 10% of the remaining gap each frame, so the speed
             // depends on frame rate.
-            this.rock.transform.position = Vector3.Slerp(this.rock.transform.position, position2, 0.1f);
+            this.rock.transform.position = Vector3.Lerp(this.rock.transform.position, position2, 0.1f);
             return;
         }
         if (this.unko <= 7f)
         {
             Vector3 position3 = this.rock.transform.position;
             position3.y = this.downposY;
-            this.rock.transform.position = Vector3.Slerp(this.rock.transform.position, position3, 0.1f);
+            this.rock.transform.position = Vector3.Lerp(this.rock.transform.position, position3, 0.1f);
             return;
         }
         this.unko = 0f;

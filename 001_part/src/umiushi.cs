@@ -37,7 +37,7 @@ public class umiushi : EnemyBase
     private bool KeepSight()
     {
         float num = Quaternion.LookRotation(this.target.transform.position - base.transform.position).eulerAngles.y;
-        return num - base.transform.rotation.eulerAngles.y < 4f && num - base.transform.rotation.eulerAngles.y > -4f;
+        return Mathf.DeltaAngle(base.transform.rotation.eulerAngles.y, num) < 4f && Mathf.DeltaAngle(base.transform.rotation.eulerAngles.y, num) > -4f;
     }
 
     private void NoticeEnemy()
@@ -63,6 +63,7 @@ public class umiushi : EnemyBase
         else if (this.ca.target_chara != null && UnityEngine.Random.Range(0f, 1f) < 0.3f)
         {
             this.target = this.ca.target_chara;
+            this.targ = this.target.GetComponent<chara>();
             this.noticef = true;
         }
     }
