@@ -19,7 +19,6 @@ public class HitAndDie : MonoBehaviour
     {
         yield return new WaitForSeconds(this.diedelay);
         UnityEngine.Object.Destroy(base.gameObject);
-        yield break;
     }
 
     /// <summary>

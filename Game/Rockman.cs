@@ -70,7 +70,6 @@ public class Rockman : EnemyBase
         yield return new WaitForSeconds(2f);
         this.actionready = true;
         this.waiting = false;
-        yield break;
     }
 
     /// <summary>
@@ -83,7 +82,6 @@ public class Rockman : EnemyBase
         ads.Play();
         yield return new WaitForSeconds(1f);
         this.turnf = true;
-        yield break;
     }
 
     private IEnumerator waitforturn2()
@@ -95,7 +93,6 @@ public class Rockman : EnemyBase
         UnityEngine.Object.Instantiate(this.headshot, this.headshotplace.position, Quaternion.identity);
         yield return new WaitForSeconds(1f);
         this.turnf = true;
-        yield break;
     }
 
     private IEnumerator waitforturnend()
@@ -107,7 +104,6 @@ public class Rockman : EnemyBase
         this.reachf = false;
         this.actionready = true;
         this.summove = 0f;
-        yield break;
     }
 
     /// <summary>

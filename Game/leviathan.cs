@@ -152,11 +152,10 @@ public class leviathan : EnemyBase
             {
                 Vector3 vector = base.transform.position;
                 // 2560 sets two layer bits, and inverting it lets the ray hit every other layer.
-                int num = 2560;
-                num = ~num;
+                int layerMask = ~2560;
                 vector.y += 0.8f;
                 // The ray starts 0.8 up and one unit ahead, and reaches at most 50 units.
-                if (Physics.Raycast(vector + base.transform.forward, this.target.transform.position - (vector + base.transform.forward), out this.hitobj, 50f, num))
+                if (Physics.Raycast(vector + base.transform.forward, this.target.transform.position - (vector + base.transform.forward), out this.hitobj, 50f, layerMask))
                 {
                     // Something other than a chara is in the way, so it pathfinds instead of
                     // steering straight.
@@ -210,7 +209,6 @@ public class leviathan : EnemyBase
     {
         yield return new WaitForSeconds(0.1f);
         this.am.SetBool("attack", false);
-        yield break;
     }
 
     /// <summary>

@@ -34,7 +34,6 @@ public class theo : MonoBehaviour
     {
         yield return new WaitForSeconds(3.5f);
         this.ready = true;
-        yield break;
     }
 
     private void Update()

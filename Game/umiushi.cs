@@ -123,7 +123,6 @@ public class umiushi : EnemyBase
     {
         yield return new WaitForSeconds(0.1f);
         this.am.SetBool("attack", false);
-        yield break;
     }
 
     /// <summary>
