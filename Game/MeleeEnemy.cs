@@ -113,8 +113,8 @@ public class MeleeEnemy : EnemyBase {
 	/// </summary>
 	bool KeepSight()
 	{
-		float X = Quaternion.LookRotation(target.transform.position - transform.position).eulerAngles.y;
-		if((Mathf.DeltaAngle(transform.rotation.eulerAngles.y, X) < 4 && Mathf.DeltaAngle(transform.rotation.eulerAngles.y, X) > -4))
+		float targetyaw = Quaternion.LookRotation(target.transform.position - transform.position).eulerAngles.y;
+		if((Mathf.DeltaAngle(transform.rotation.eulerAngles.y, targetyaw) < 4 && Mathf.DeltaAngle(transform.rotation.eulerAngles.y, targetyaw) > -4))
 		{
 			return true;
 		}
@@ -232,8 +232,8 @@ public class MeleeEnemy : EnemyBase {
 			
 				if(sight == false)
 				{	
-					Vector3 aaa = target.transform.position;
-					aaa.y = transform.position.y;
+					Vector3 levelpos = target.transform.position;
+					levelpos.y = transform.position.y;
 					
 					if(dist == true )
 					{	
@@ -243,7 +243,7 @@ public class MeleeEnemy : EnemyBase {
 							{
 								// Turns in place only when outside the 4-degree cone but within 10
 								// units, and no attack is starting or playing.
-								transform.parent.rotation = Quaternion.RotateTowards(transform.parent.rotation,Quaternion.LookRotation(aaa - transform.parent.position),ca.noticerotatespeed);
+								transform.parent.rotation = Quaternion.RotateTowards(transform.parent.rotation,Quaternion.LookRotation(levelpos - transform.parent.position),ca.noticerotatespeed);
 							}
 						}
 					}

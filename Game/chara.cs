@@ -260,10 +260,10 @@ public class chara : MonoBehaviour {
             //キャラがいる位置にnavmeshが反映されないので位置を調節する。
 
 
-            UnityEngine.NavMeshAgent r = GetComponent<UnityEngine.NavMeshAgent>();
+            UnityEngine.NavMeshAgent agent = GetComponent<UnityEngine.NavMeshAgent>();
 
-            if (r != null) {
-                r.enabled = true;
+            if (agent != null) {
+                agent.enabled = true;
             }
 
         }

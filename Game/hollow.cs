@@ -46,8 +46,8 @@ public class hollow : EnemyBase {
 	
 	bool KeepSight()
 	{
-		float X = Quaternion.LookRotation(pretarget - transform.position).eulerAngles.y;
-		if((Mathf.DeltaAngle(transform.rotation.eulerAngles.y, X) < 4 && Mathf.DeltaAngle(transform.rotation.eulerAngles.y, X) > -4))
+		float targetyaw = Quaternion.LookRotation(pretarget - transform.position).eulerAngles.y;
+		if((Mathf.DeltaAngle(transform.rotation.eulerAngles.y, targetyaw) < 4 && Mathf.DeltaAngle(transform.rotation.eulerAngles.y, targetyaw) > -4))
 		{
 			return true;
 		}
@@ -191,9 +191,9 @@ public class hollow : EnemyBase {
 			{
 				if(sight == false)
 				{
-					Vector3 aaa = pretarget;
-					aaa.y = transform.position.y;
-					transform.parent.rotation = Quaternion.RotateTowards(transform.parent.rotation,Quaternion.LookRotation(aaa - transform.parent.position),ca.noticerotatespeed);
+					Vector3 levelpos = pretarget;
+					levelpos.y = transform.position.y;
+					transform.parent.rotation = Quaternion.RotateTowards(transform.parent.rotation,Quaternion.LookRotation(levelpos - transform.parent.position),ca.noticerotatespeed);
 				}
 				else
 				{	
@@ -204,9 +204,9 @@ public class hollow : EnemyBase {
 				
 				if(directiondecided == true)
 				{
-					Vector3 aaa = pretarget;
-					aaa.y = transform.position.y;
-					transform.parent.rotation = Quaternion.RotateTowards(transform.parent.rotation,Quaternion.LookRotation(aaa - transform.parent.position),ca.noticerotatespeed);
+					Vector3 levelpos = pretarget;
+					levelpos.y = transform.position.y;
+					transform.parent.rotation = Quaternion.RotateTowards(transform.parent.rotation,Quaternion.LookRotation(levelpos - transform.parent.position),ca.noticerotatespeed);
 					if(!(am.GetCurrentAnimatorStateInfo(0).IsName("attack1")) && am.GetBool("attack1") == false && nextshot == true)
 					{
 						am.SetBool("attack1",true);

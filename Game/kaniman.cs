@@ -92,8 +92,8 @@ public class kaniman : EnemyBase {
 	
 	bool KeepSight()
 	{
-		float X = Quaternion.LookRotation(target.transform.position - transform.position).eulerAngles.y;
-		if((Mathf.DeltaAngle(transform.rotation.eulerAngles.y, X) < 4 && Mathf.DeltaAngle(transform.rotation.eulerAngles.y, X) > -4))
+		float targetyaw = Quaternion.LookRotation(target.transform.position - transform.position).eulerAngles.y;
+		if((Mathf.DeltaAngle(transform.rotation.eulerAngles.y, targetyaw) < 4 && Mathf.DeltaAngle(transform.rotation.eulerAngles.y, targetyaw) > -4))
 		{
 			return true;
 		}
@@ -227,8 +227,8 @@ public class kaniman : EnemyBase {
 			
 				if(sight == false)
 				{	
-					Vector3 aaa = target.transform.position;
-					aaa.y = transform.position.y;
+					Vector3 levelpos = target.transform.position;
+					levelpos.y = transform.position.y;
 					
 					if(ac == true )
 					{	
@@ -240,7 +240,7 @@ public class kaniman : EnemyBase {
 								// units, and neither attack is starting or playing.
 								if(!(am.GetCurrentAnimatorStateInfo(0).IsName("fire")) && am.GetBool("fire") == false)
 								{
-									transform.parent.rotation = Quaternion.RotateTowards(transform.parent.rotation,Quaternion.LookRotation(aaa - transform.parent.position),ca.noticerotatespeed);
+									transform.parent.rotation = Quaternion.RotateTowards(transform.parent.rotation,Quaternion.LookRotation(levelpos - transform.parent.position),ca.noticerotatespeed);
 								}
 							}
 						}

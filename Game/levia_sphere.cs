@@ -25,15 +25,15 @@ public class levia_sphere : MonoBehaviour {
 		
 		if(count > shotcount)
 		{
-			Vector3 aaa = target.transform.position;
+			Vector3 levelpos = target.transform.position;
 			
-			aaa.y = transform.position.y;
+			levelpos.y = transform.position.y;
 			
 			GameObject go = Instantiate(shot,transform.position,Quaternion.LookRotation(target.transform.position - transform.position)) as GameObject;
 			go.GetComponent<cannon>().SetUp(target.transform.position - transform.position,character.attribute,transform.parent.gameObject,character.Power);
 			// The spawn rotation is replaced by the parent's rotation turned toward the target's
 			// level position by at most noticerotatespeed.
-			go.transform.rotation = Quaternion.RotateTowards(transform.parent.rotation,Quaternion.LookRotation(aaa - transform.parent.position),character.noticerotatespeed);
+			go.transform.rotation = Quaternion.RotateTowards(transform.parent.rotation,Quaternion.LookRotation(levelpos - transform.parent.position),character.noticerotatespeed);
 			
 			count = 0;
 		}

@@ -46,8 +46,8 @@ public class leviathan : EnemyBase
     /// </summary>
     private bool KeepSight()
     {
-        float num = Quaternion.LookRotation(this.target.transform.position - base.transform.position).eulerAngles.y;
-        return Mathf.DeltaAngle(base.transform.rotation.eulerAngles.y, num) < 4f && Mathf.DeltaAngle(base.transform.rotation.eulerAngles.y, num) > -4f;
+        float targetyaw = Quaternion.LookRotation(this.target.transform.position - base.transform.position).eulerAngles.y;
+        return Mathf.DeltaAngle(base.transform.rotation.eulerAngles.y, targetyaw) < 4f && Mathf.DeltaAngle(base.transform.rotation.eulerAngles.y, targetyaw) > -4f;
     }
 
     /// <summary>
@@ -133,10 +133,10 @@ public class leviathan : EnemyBase
     {
         if (this.noticef)
         {
-            bool flag = this.KeepSight();
-            bool flag2 = this.CheckDist(10f);
+            bool sight = this.KeepSight();
+            bool dist = this.CheckDist(10f);
             // Attacks only when it is facing within 4 degrees and closer than 10 units.
-            if (flag && flag2)
+            if (sight && dist)
             {
                 this.am.SetBool("attack", true);
                 base.StartCoroutine("SetAttackFalse");
@@ -150,12 +150,12 @@ public class leviathan : EnemyBase
             }
             else
             {
-                Vector3 vector = base.transform.position;
+                Vector3 raypos = base.transform.position;
                 // 2560 sets two layer bits, and inverting it lets the ray hit every other layer.
                 int layerMask = ~2560;
-                vector.y += 0.8f;
+                raypos.y += 0.8f;
                 // The ray starts 0.8 up and one unit ahead, and reaches at most 50 units.
-                if (Physics.Raycast(vector + base.transform.forward, this.target.transform.position - (vector + base.transform.forward), out this.hitobj, 50f, layerMask))
+                if (Physics.Raycast(raypos + base.transform.forward, this.target.transform.position - (raypos + base.transform.forward), out this.hitobj, 50f, layerMask))
                 {
                     // Something other than a chara is in the way, so it pathfinds instead of
                     // steering straight.
@@ -168,10 +168,10 @@ public class leviathan : EnemyBase
                     else
                     {
                         this.nav.Stop(true);
-                        Vector3 position = this.target.transform.position;
+                        Vector3 levelpos = this.target.transform.position;
                         // Flattening the target's height keeps the turn to yaw only.
-                        position.y = base.transform.position.y;
-                        base.transform.parent.rotation = Quaternion.RotateTowards(base.transform.parent.rotation, Quaternion.LookRotation(position - base.transform.parent.position), this.ca.noticerotatespeed);
+                        levelpos.y = base.transform.position.y;
+                        base.transform.parent.rotation = Quaternion.RotateTowards(base.transform.parent.rotation, Quaternion.LookRotation(levelpos - base.transform.parent.position), this.ca.noticerotatespeed);
                         this.cmo.inputMoveDirection = base.transform.rotation * Vector3.forward;
                     }
                 }
@@ -183,15 +183,15 @@ public class leviathan : EnemyBase
                 }
                 // When close but not yet facing, it turns in place toward the target, but never
                 // during an attack.
-                if (!flag)
+                if (!sight)
                 {
-                    Vector3 position2 = this.target.transform.position;
-                    position2.y = base.transform.position.y;
-                    if (flag2 && !this.am.GetBool("attack"))
+                    Vector3 levelpos = this.target.transform.position;
+                    levelpos.y = base.transform.position.y;
+                    if (dist && !this.am.GetBool("attack"))
                     {
                         if (!this.am.GetCurrentAnimatorStateInfo(0).IsName("attack"))
                         {
-                            base.transform.parent.rotation = Quaternion.RotateTowards(base.transform.parent.rotation, Quaternion.LookRotation(position2 - base.transform.parent.position), this.ca.noticerotatespeed);
+                            base.transform.parent.rotation = Quaternion.RotateTowards(base.transform.parent.rotation, Quaternion.LookRotation(levelpos - base.transform.parent.position), this.ca.noticerotatespeed);
                         }
                     }
                 }

@@ -20,7 +20,7 @@ public class theo : MonoBehaviour
     /// <summary>
     /// Set once the chosen action has been dispatched, so it is not started again each frame.
     /// </summary>
-    private bool tonya;
+    private bool dispatched;
 
     private int nextaction = -1;
 
@@ -44,20 +44,20 @@ public class theo : MonoBehaviour
         }
         if (this.ready)
         {
-            this.tonya = false;
-            int num = UnityEngine.Random.Range(0, 100);
+            this.dispatched = false;
+            int roll = UnityEngine.Random.Range(0, 100);
             this.ready = false;
-            if (num < 20)
+            if (roll < 20)
             {
                 this.nextaction = 0;
                 return;
             }
-            if (num < 40)
+            if (roll < 40)
             {
                 this.nextaction = 1;
                 return;
             }
-            if (num < 60)
+            if (roll < 60)
             {
                 this.nextaction = 4;
                 return;
@@ -65,28 +65,28 @@ public class theo : MonoBehaviour
             this.nextaction = 3;
             return;
         }
-        else if (!this.tonya)
+        else if (!this.dispatched)
         {
             // Laser actions hand over to theo_charge, whose End sets ready again. The other
             // actions re-arm through adm after 3.5 s.
             if (this.nextaction < 3)
             {
                 this.thc.Init(this.nextaction);
-                this.tonya = true;
+                this.dispatched = true;
                 return;
             }
             if (this.nextaction == 3)
             {
-                GameObject gameObject = UnityEngine.Object.Instantiate(this.shot, this.shotplace.position, Quaternion.identity) as GameObject;
-                gameObject.GetComponent<cannon>().SetUp(this.pl.transform.position - gameObject.transform.position, 1, base.transform.parent.gameObject, 85);
+                GameObject go = UnityEngine.Object.Instantiate(this.shot, this.shotplace.position, Quaternion.identity) as GameObject;
+                go.GetComponent<cannon>().SetUp(this.pl.transform.position - go.transform.position, 1, base.transform.parent.gameObject, 85);
                 base.StartCoroutine("adm");
-                this.tonya = true;
+                this.dispatched = true;
                 return;
             }
             else
             {
                 base.StartCoroutine("adm");
-                this.tonya = true;
+                this.dispatched = true;
             }
         }
     }

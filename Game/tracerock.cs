@@ -19,7 +19,7 @@ public class tracerock : MonoBehaviour
 
     private int phase;
 
-    private float unko;
+    private float looptime;
 
     private void Start()
     {
@@ -28,8 +28,8 @@ public class tracerock : MonoBehaviour
 
     private void Update()
     {
-        this.unko += Time.deltaTime;
-        if (this.unko <= 1f)
+        this.looptime += Time.deltaTime;
+        if (this.looptime <= 1f)
         {
             this.apeffect.Stop();
             Vector3 position = this.target.position;
@@ -39,28 +39,28 @@ public class tracerock : MonoBehaviour
             this.rock.transform.position = position;
             return;
         }
-        if (this.unko <= 3f)
+        if (this.looptime <= 3f)
         {
             this.apeffect.Play();
             return;
         }
-        if (this.unko <= 5f)
+        if (this.looptime <= 5f)
         {
             this.apeffect.Stop();
-            Vector3 position2 = this.rock.transform.position;
-            position2.y = this.upposY;
+            Vector3 uppos = this.rock.transform.position;
+            uppos.y = this.upposY;
             // A Lerp of 0.1 per frame closes 10% of the remaining gap each frame, so the speed
             // depends on frame rate.
-            this.rock.transform.position = Vector3.Lerp(this.rock.transform.position, position2, 0.1f);
+            this.rock.transform.position = Vector3.Lerp(this.rock.transform.position, uppos, 0.1f);
             return;
         }
-        if (this.unko <= 7f)
+        if (this.looptime <= 7f)
         {
-            Vector3 position3 = this.rock.transform.position;
-            position3.y = this.downposY;
-            this.rock.transform.position = Vector3.Lerp(this.rock.transform.position, position3, 0.1f);
+            Vector3 downpos = this.rock.transform.position;
+            downpos.y = this.downposY;
+            this.rock.transform.position = Vector3.Lerp(this.rock.transform.position, downpos, 0.1f);
             return;
         }
-        this.unko = 0f;
+        this.looptime = 0f;
     }
 }

@@ -36,8 +36,8 @@ public class umiushi : EnemyBase
 
     private bool KeepSight()
     {
-        float num = Quaternion.LookRotation(this.target.transform.position - base.transform.position).eulerAngles.y;
-        return Mathf.DeltaAngle(base.transform.rotation.eulerAngles.y, num) < 4f && Mathf.DeltaAngle(base.transform.rotation.eulerAngles.y, num) > -4f;
+        float targetyaw = Quaternion.LookRotation(this.target.transform.position - base.transform.position).eulerAngles.y;
+        return Mathf.DeltaAngle(base.transform.rotation.eulerAngles.y, targetyaw) < 4f && Mathf.DeltaAngle(base.transform.rotation.eulerAngles.y, targetyaw) > -4f;
     }
 
     private void NoticeEnemy()
@@ -110,9 +110,9 @@ public class umiushi : EnemyBase
         if (this.noticef)
         {
             this.am.SetBool("obie", true);
-            Vector3 position = this.target.transform.position;
-            position.y = base.transform.position.y;
-            base.transform.parent.rotation = Quaternion.RotateTowards(base.transform.parent.rotation, Quaternion.LookRotation(position - base.transform.parent.position), this.ca.noticerotatespeed);
+            Vector3 levelpos = this.target.transform.position;
+            levelpos.y = base.transform.position.y;
+            base.transform.parent.rotation = Quaternion.RotateTowards(base.transform.parent.rotation, Quaternion.LookRotation(levelpos - base.transform.parent.position), this.ca.noticerotatespeed);
         }
     }
 
