@@ -33,8 +33,7 @@ public class ChasingEnemy : EnemyBase {
     /// Compares squared lengths, so dist 5 means within 25.
     /// </summary>
     bool CheckDist(float dist) {
-        Vector3 vector = target.transform.position - transform.position;
-        return vector.sqrMagnitude < dist * dist;
+        return (target.transform.position - transform.position).sqrMagnitude < dist * dist;
     }
 
     /// <summary>

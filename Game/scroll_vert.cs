@@ -612,8 +612,8 @@ public class scroll_vert : MonoBehaviour {
 							" " + (pl.weapon[nowchoise].lv_fire - (i)).ToString() + "/0\n";
 					}
 				}
-				bool flag;
-				flag = true;
+				bool enoughsozai;
+				enoughsozai = true;
 				// The next level costs (level+1) times half the base cost. cost/2 is integer
 				// division, so a 301 G weapon at level 2 costs 3*150 = 450 G.
 				if ((pl.weapon[nowchoise].lv_fire + 1) * (WEAPDATA.data[pl.weapon[nowchoise].dataindex].cost / 2) <= pl.money && pl.weapon[nowchoise].lv_fire < 5) {
@@ -622,15 +622,15 @@ public class scroll_vert : MonoBehaviour {
 					for (int i=0; i<(pl.weapon[nowchoise].lv_fire); i++) {
 						if (pl.ItemSearch(WEAPDATA.data[pl.weapon[nowchoise].dataindex].sozai[i]) != -1) {
 							if (pl.weapon[nowchoise].lv_fire-(i) > pl.item[pl.ItemSearch(WEAPDATA.data[pl.weapon[nowchoise].dataindex].sozai[i])].num) {
-								flag = false;
+								enoughsozai = false;
 								break;
 							}
 						} else {
-							flag = false;
+							enoughsozai = false;
 							break;
 						}
 					}
-					if (flag) {
+					if (enoughsozai) {
 						saleb.GetComponent<GUITexture>().color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
 						if (Input.touchCount > 0) {
 							Touch touch = Input.GetTouch(0);
@@ -707,20 +707,20 @@ public class scroll_vert : MonoBehaviour {
 							" " + (pl.weapon[nowchoise].lv_speed - (i)).ToString() + "/0\n";
 					}
 				}
-				flag = true;
+				enoughsozai = true;
 				if ((pl.weapon[nowchoise].lv_speed + 1) * (WEAPDATA.data[pl.weapon[nowchoise].dataindex].cost / 2) <= pl.money && pl.weapon[nowchoise].lv_speed < 5) {
 					for (int i=0; i<(pl.weapon[nowchoise].lv_speed); i++) {
 						if (pl.ItemSearch(WEAPDATA.data[pl.weapon[nowchoise].dataindex].sozai[i]) != -1) {
 							if (pl.weapon[nowchoise].lv_speed-(i) > pl.item[pl.ItemSearch(WEAPDATA.data[pl.weapon[nowchoise].dataindex].sozai[i])].num) {
-								flag = false;
+								enoughsozai = false;
 								break;
 							}
 						} else {
-							flag = false;
+							enoughsozai = false;
 							break;
 						}
 					}
-					if (flag) {
+					if (enoughsozai) {
 						saleb.GetComponent<GUITexture>().color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
 						if (Input.touchCount > 0) {
 							Touch touch = Input.GetTouch(0);
@@ -796,20 +796,20 @@ public class scroll_vert : MonoBehaviour {
 							" " + (pl.weapon[nowchoise].lv_mag - (i)).ToString() + "/0\n";
 					}
 				}
-				flag = true;
+				enoughsozai = true;
 				if ((pl.weapon[nowchoise].lv_mag + 1) * (WEAPDATA.data[pl.weapon[nowchoise].dataindex].cost / 2) <= pl.money && pl.weapon[nowchoise].lv_mag < 5) {
 					for (int i=0; i<(pl.weapon[nowchoise].lv_mag); i++) {
 						if (pl.ItemSearch(WEAPDATA.data[pl.weapon[nowchoise].dataindex].sozai[i]) != -1) {
 							if (pl.weapon[nowchoise].lv_mag-(i) > pl.item[pl.ItemSearch(WEAPDATA.data[pl.weapon[nowchoise].dataindex].sozai[i])].num) {
-								flag = false;
+								enoughsozai = false;
 								break;
 							}
 						} else {
-							flag = false;
+							enoughsozai = false;
 							break;
 						}
 					}
-					if (flag) {
+					if (enoughsozai) {
 						saleb.GetComponent<GUITexture>().color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
 						if (Input.touchCount > 0) {
 							Touch touch = Input.GetTouch(0);
@@ -886,20 +886,20 @@ public class scroll_vert : MonoBehaviour {
 							" " + (pl.weapon[nowchoise].lv_reload - (i)).ToString() + "/0\n";
 					}
 				}
-				flag = true;
+				enoughsozai = true;
 				if ((pl.weapon[nowchoise].lv_reload + 1) * (WEAPDATA.data[pl.weapon[nowchoise].dataindex].cost / 2) <= pl.money && pl.weapon[nowchoise].lv_reload < 5) {
 					for (int i=0; i<(pl.weapon[nowchoise].lv_reload); i++) {
 						if (pl.ItemSearch(WEAPDATA.data[pl.weapon[nowchoise].dataindex].sozai[i]) != -1) {
 							if (pl.weapon[nowchoise].lv_reload-(i) > pl.item[pl.ItemSearch(WEAPDATA.data[pl.weapon[nowchoise].dataindex].sozai[i])].num) {
-								flag = false;
+								enoughsozai = false;
 								break;
 							}
 						} else {
-							flag = false;
+							enoughsozai = false;
 							break;
 						}
 					}
-					if (flag) {
+					if (enoughsozai) {
 						saleb.GetComponent<GUITexture>().color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
 						if (Input.touchCount > 0) {
 							Touch touch = Input.GetTouch(0);
