@@ -38,7 +38,7 @@ public class inv_objective : MonoBehaviour {
 			if(pl.qstdata.kind == 0){
 				jobinfo.text+= pl.qstdata.targetname + " 剩余" + pl.qstdata.targetnum + "只击败";
 			}else if(pl.qstdata.kind == 1){
-				jobinfo.text+= pl.qstdata.targetname + " 剩余" + helper.SecToPlayTime((float)pl.qstdata.targetnum) + " 防御";
+				jobinfo.text+= pl.qstdata.targetname + " 剩余" + helper.SecToPlayTime(pl.qstdata.targetnum) + " 防御";
 			}else if(pl.qstdata.kind == 2){
 				jobinfo.text+= pl.qstdata.targetname + " 剩余" + pl.qstdata.targetnum + "个收集";
 			}

@@ -18,6 +18,6 @@ public class nowhpindicator : MonoBehaviour {
 		}
 			// The shown hp counts toward the real value by at most 3 per frame, e.g. 100 to 91
 			// takes three frames.
-			GetComponent<GUIText>().text = ((int)Mathf.MoveTowards(float.Parse(GetComponent<GUIText>().text),(float)player.CurrentHp,3f)).ToString();
+			GetComponent<GUIText>().text = ((int)Mathf.MoveTowards(float.Parse(GetComponent<GUIText>().text),player.CurrentHp,3f)).ToString();
 	}
 }
